@@ -103,12 +103,6 @@ namespace ConsoleApplication1
             {
                 System.Console.Write("Parameter[0] =");    
                 Console.WriteLine(args[0]);
-                System.Console.Write("Parameter[1] =");
-                Console.WriteLine(args[1]);
-                System.Console.Write("Parameter[2] =");
-                Console.WriteLine(args[2]);
-                // Fewer than three arguments throw at args[2] and end in the empty catch, so
-                // nothing further is printed.
                 if(args[0].IndexOf('?')>=0 || args[0] == null)
                 {
                     Console.WriteLine("Bitte übergeben Sie die IP Adresse die Portnummer");
@@ -120,6 +114,12 @@ namespace ConsoleApplication1
                      Console.WriteLine("Zum Ausschalten des Ausgangs 1 endet der Aufruf mit einer 0");
                     return;
                 }
+                System.Console.Write("Parameter[1] =");
+                Console.WriteLine(args[1]);
+                System.Console.Write("Parameter[2] =");
+                Console.WriteLine(args[2]);
+                // Apart from '?', answered above, fewer than three arguments throw at args[1] or
+                // args[2] and end in the empty catch, so nothing further is printed.
 				if(checkIP(args[0]))
 				{
 					UdpState UDPudpState = new UdpState();

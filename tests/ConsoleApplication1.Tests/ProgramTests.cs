@@ -19,6 +19,12 @@ namespace ConsoleApplication1.Tests
             return (output, process.ExitCode);
         }
 
+        [Fact]
+        public void HelpForQuestionMarkAlone()
+        {
+            Assert.Contains("Bitte übergeben Sie die IP Adresse die Portnummer", Run("?").Output);
+        }
+
         [Theory]
         [InlineData("1.2.3")]             // three dots
         [InlineData("1.2.3.a")]           // digits and dots only
