@@ -5,6 +5,7 @@ using Xunit;
 
 namespace ConsoleApplication1.Tests
 {
+    // One class, so that the tests that bind a UDP port never run at the same time.
     public class ProgramTests
     {
         // Starts the built program as its users do and returns what it prints and its exit code.
@@ -18,6 +19,9 @@ namespace ConsoleApplication1.Tests
             Assert.True(process.WaitForExit(10000), "the program did not end");
             return (output, process.ExitCode);
         }
+
+        static string DeviceIP => Environment.GetEnvironmentVariable("DEVICE_IP")
+            ?? throw new InvalidOperationException("DEVICE_IP is unset: run the tests through stubs/device.sh");
 
         [Fact]
         public void HelpForQuestionMarkAlone()
@@ -35,6 +39,20 @@ namespace ConsoleApplication1.Tests
         public void MalformedIPIsRefusedBeforeSending(string ip)
         {
             Assert.Equal($"Parameter[0] ={ip}\nParameter[1] =30303\nParameter[2] =OUT1\n", Run(ip, "30303", "OUT1").Output);
+        }
+
+        [Fact]
+        public void CommandIsAnsweredByTheDevice()
+        {
+            Assert.Contains("Empfangene Daten =OUT1", Run(DeviceIP, "30303", "OUT1").Output);
+        }
+
+        [Fact]
+        public void NoAnswerWithinTwoSeconds()
+        {
+            var (output, exitCode) = Run(DeviceIP, "30304", "OUT1");
+            Assert.Contains("Empfangene Daten = Nicht gültig", output);
+            Assert.Equal(0, exitCode);
         }
     }
 }

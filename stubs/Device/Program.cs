@@ -1,0 +1,18 @@
+// Stand-in for the network switching device, which these machines lack; not the device itself.
+// It binds UDP on the port given as its argument and answers each datagram, to its sender, with
+// the command text up to the NUL byte.
+using System;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+
+var udp = new UdpClient(int.Parse(args[0]));
+while (true)
+{
+    var sender = new IPEndPoint(IPAddress.Any, 0);
+    byte[] data = udp.Receive(ref sender);
+    int end = Array.IndexOf(data, (byte)0);
+    string command = Encoding.ASCII.GetString(data, 0, end < 0 ? data.Length : end);
+    byte[] answer = Encoding.ASCII.GetBytes(command);
+    udp.Send(answer, answer.Length, sender);
+}
