@@ -4,7 +4,6 @@
 using System;
 using System.Net;
 using System.Net.Sockets;
-using System.Text;
 
 var udp = new UdpClient(int.Parse(args[0]));
 while (true)
@@ -12,7 +11,5 @@ while (true)
     var sender = new IPEndPoint(IPAddress.Any, 0);
     byte[] data = udp.Receive(ref sender);
     int end = Array.IndexOf(data, (byte)0);
-    string command = Encoding.ASCII.GetString(data, 0, end < 0 ? data.Length : end);
-    byte[] answer = Encoding.ASCII.GetBytes(command);
-    udp.Send(answer, answer.Length, sender);
+    udp.Send(data, end < 0 ? data.Length : end, sender);
 }
