@@ -119,7 +119,7 @@ namespace ConsoleApplication1
                 System.Console.Write("Parameter[2] =");
                 Console.WriteLine(args[2]);
                 // Apart from '?', answered above, fewer than three arguments throw at args[1] or
-                // args[2] and end in the empty catch, so nothing further is printed.
+                // args[2] and end in the catch, which prints the error.
 				if(checkIP(args[0]))
 				{
 					UdpState UDPudpState = new UdpState();
@@ -155,10 +155,14 @@ namespace ConsoleApplication1
                     System.Console.WriteLine("Empfangene Daten =" + receiveMessage.ToString());
                     
 				}
+				else
+				{
+					Console.WriteLine("Die IP Adresse ist ungültig");
+				}
 			}
-            catch
+            catch (Exception ex)
         {
-        
+            Console.WriteLine("Fehler: " + ex.Message);
         }
         }
         static void Timer_Abgelaufen(object source,

@@ -38,7 +38,13 @@ namespace ConsoleApplication1.Tests
         [InlineData("123.123.123.1234")]  // fewer than 16 characters
         public void MalformedIPIsRefusedBeforeSending(string ip)
         {
-            Assert.Equal($"Parameter[0] ={ip}\nParameter[1] =30303\nParameter[2] =OUT1\n", Run(ip, "30303", "OUT1").Output);
+            Assert.Equal($"Parameter[0] ={ip}\nParameter[1] =30303\nParameter[2] =OUT1\nDie IP Adresse ist ungültig\n", Run(ip, "30303", "OUT1").Output);
+        }
+
+        [Fact]
+        public void TooFewArgumentsPrintAnError()
+        {
+            Assert.Contains("Fehler: ", Run("1.2.3.4").Output);
         }
 
         [Fact]
