@@ -122,26 +122,26 @@ namespace ConsoleApplication1
                 // args[2] and end in the catch, which prints the error.
 				if(checkIP(args[0]))
 				{
-					UdpState UDPudpState = new UdpState();
+					UdpState udpState = new UdpState();
 
-					UDPudpState.UDPClient = new UdpClient();
+					udpState.UDPClient = new UdpClient();
 
-					UDPudpState.EP = new IPEndPoint(IPAddress.Parse(args[0]), int.Parse(args[1]));
+					udpState.EP = new IPEndPoint(IPAddress.Parse(args[0]), int.Parse(args[1]));
 					// The local socket binds the same port number as the device, so replies sent
 					// back to that port reach this client.
 					IPEndPoint localEP = new IPEndPoint(IPAddress.Any,int.Parse(args[1]));
 					// Binden des Clients (IPAdress des PCs) 
-					UDPudpState.UDPClient.Client.Bind(localEP);
+					udpState.UDPClient.Client.Bind(localEP);
 					
-					UDPudpState.UDPClient.EnableBroadcast = true;
-					UDPudpState.UDPClient.MulticastLoopback = false;
+					udpState.UDPClient.EnableBroadcast = true;
+					udpState.UDPClient.MulticastLoopback = false;
 
 					String sendMessage =args[2];
 
 					// A trailing NUL byte is appended to the command, e.g. "OUT1" goes out as 5
 					// bytes.
 					Byte[] sd = Encoding.ASCII.GetBytes(sendMessage + "\0");
-					UDPudpState.UDPClient.Send(sd, sd.Length,new IPEndPoint(IPAddress.Parse(args[0]), int.Parse(args[1])));
+					udpState.UDPClient.Send(sd, sd.Length,new IPEndPoint(IPAddress.Parse(args[0]), int.Parse(args[1])));
 
 					System.Timers.Timer _timer = new System.Timers.Timer(2000);
 					_timer.Elapsed += new ElapsedEventHandler(Timer_Abgelaufen);
@@ -149,7 +149,7 @@ namespace ConsoleApplication1
 					_timer.Enabled=true;
 					// Receive blocks with no timeout of its own; only the timer callback ends the
 					// process if nothing arrives within 2000 ms.
-					Byte[] rd = UDPudpState.UDPClient.Receive(ref UDPudpState.EP);
+					Byte[] rd = udpState.UDPClient.Receive(ref udpState.EP);
 					String receiveMessage = Encoding.ASCII.GetString(rd);
 				
                     System.Console.WriteLine("Empfangene Daten =" + receiveMessage.ToString());
