@@ -33,7 +33,7 @@ namespace ConsoleApplication1
 
             if (!(ip.Length < 16))
             {
-                return false; ;
+                return false;
             }
             b = Encoding.ASCII.GetBytes(ip);
             for (i = 0; i < ip.Length; i++)
@@ -77,7 +77,7 @@ namespace ConsoleApplication1
             // and 5 and digits elsewhere.
             if (!(imp.Length ==8))
             {
-                return false; ;
+                return false;
             }
             b = Encoding.ASCII.GetBytes(imp);
             for (i = 0; i < imp.Length; i++)
@@ -152,7 +152,7 @@ namespace ConsoleApplication1
 					Byte[] rd = udpState.UDPClient.Receive(ref udpState.EP);
 					String receiveMessage = Encoding.ASCII.GetString(rd);
 				
-                    System.Console.WriteLine("Empfangene Daten =" + receiveMessage.ToString());
+                    System.Console.WriteLine("Empfangene Daten =" + receiveMessage);
                     
 				}
 				else
